@@ -114,6 +114,7 @@ namespace PocketDB
             this.chkAutoLastRec.Size = new System.Drawing.Size(226, 20);
             this.chkAutoLastRec.TabIndex = 26;
             this.chkAutoLastRec.Text = "Go To Last Record Automatically";
+            this.chkAutoLastRec.CheckStateChanged += new System.EventHandler(this.chkAutoLastRec_CheckStateChanged);
 
             this.chkAutoRunLastQuery.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
             this.chkAutoRunLastQuery.Location = new System.Drawing.Point(3, 44);
@@ -121,6 +122,7 @@ namespace PocketDB
             this.chkAutoRunLastQuery.Size = new System.Drawing.Size(226, 20);
             this.chkAutoRunLastQuery.TabIndex = 25;
             this.chkAutoRunLastQuery.Text = "Auto Run Last Query On StartUp";
+            this.chkAutoRunLastQuery.CheckStateChanged += new System.EventHandler(this.chkAutoRunLastQuery_CheckStateChanged);
 
             this.lblRowsPerPage.Location = new System.Drawing.Point(7, 17);
             this.lblRowsPerPage.Name = "lblRowsPerPage";

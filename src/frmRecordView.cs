@@ -383,7 +383,7 @@ namespace PocketDB
 								sFldVal = TextBoxes[nTbCnt].Text;
 								sFieldValue = "'" + sFldVal.Replace("'", "''") + "'";
 							}
-							else if(TextBoxes[nTbCnt].Tag.ToString().IndexOf("bit") != -1)
+							else
 							{
 								sFieldValue = TextBoxes[nTbCnt].Text;
 							}
