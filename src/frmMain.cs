@@ -129,6 +129,7 @@ namespace PocketDB
 			this.dgdRecords.AllowSorting = false;
 			this.dgdRecords.Location = new System.Drawing.Point(0, 24);
 			this.dgdRecords.Name = "dgdRecords";
+			this.dgdRecords.ReadOnly = true;
 			this.dgdRecords.Size = new System.Drawing.Size(240, 112);
 			this.dgdRecords.TabIndex = 1;
 			// 
