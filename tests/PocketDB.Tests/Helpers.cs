@@ -66,14 +66,16 @@ namespace PocketDB.Tests
 		}
 
 		/// <summary>
-		/// A new main window on sFile, its settings as on a first run; Show() starts it.
+		/// A new main window on sFile, its settings as on a first run but for the last table
+		/// used; Show() starts it.
 		/// </summary>
-		public static frmMain NewMain(string sFile)
+		public static frmMain NewMain(string sFile, string sTableName = "")
 		{
 			frmMain frm = new frmMain();
 			frmMain.sDatabaseFolder = frmMain.sQryFilesLocation = sFile.Substring(0, sFile.LastIndexOf('\\'));
 			frmMain.sDatabaseFile = sFile;
-			frmMain.sTableName = frmMain.sSQL = "";
+			frmMain.sTableName = sTableName;
+			frmMain.sSQL = "";
 			frmMain.nRowsPerPage = 10;
 			frmMain.bAutoRunLastQuery = frmMain.bAutoLastRec = frmMain.bAutoDate = false;
 			// A message box that no step waits for, such as an engine error, fails the test

@@ -65,8 +65,7 @@ namespace PocketDB.Tests
 		public void EditWritesTheChangedRow()
 		{
 			string sFile = MakeDatabase(NewFolder(), "a.sdf", sOrders);
-			frmMain frm = NewMain(sFile);
-			frmMain.sTableName = "Orders";
+			frmMain frm = NewMain(sFile, "Orders");
 			frm.Show();
 			Find<DataGrid>(frm, "dgdRecords").CurrentRowIndex = 1;
 			WhenShown("frmRecordView", f => { frmRecordView.TextBoxes[1].Text = "O'Brien"; Click(f, "Update"); });
@@ -80,8 +79,7 @@ namespace PocketDB.Tests
 		public void NewRecordIsInsertedWithoutItsKey()
 		{
 			string sFile = MakeDatabase(NewFolder(), "a.sdf", sOrders);
-			frmMain frm = NewMain(sFile);
-			frmMain.sTableName = "Orders";
+			frmMain frm = NewMain(sFile, "Orders");
 			frm.Show();
 			WhenShown("frmRecordView", f =>
 			{
@@ -101,8 +99,7 @@ namespace PocketDB.Tests
 		public void LinkedNewRecordWritesTheKeyOfTheChosenRow()
 		{
 			string sFile = MakeDatabase(NewFolder(), "a.sdf", sOrders);
-			frmMain frm = NewMain(sFile);
-			frmMain.sTableName = "Orders";
+			frmMain frm = NewMain(sFile, "Orders");
 			frm.Show();
 			ListBox lst = Find<ListBox>(frm, "lstFields");
 			lst.SelectedIndex = 5;
@@ -149,8 +146,7 @@ namespace PocketDB.Tests
 			string sFile = MakeDatabase(sFolder, "a.sdf", sOrders);
 			File.WriteAllText(Path.Combine(sFolder, "bad.sql"), "SELECT * FROM [Nowhere]");
 			File.WriteAllText(Path.Combine(sFolder, "big.sql"), "SELECT * FROM [Orders] WHERE Qty > 5");
-			frmMain frm = NewMain(sFile);
-			frmMain.sTableName = "Orders";
+			frmMain frm = NewMain(sFile, "Orders");
 			frm.Show();
 
 			string sCaption = null;
