@@ -239,7 +239,7 @@ namespace PocketDB
         #endregion
         /// <summary>
         /// Lists the .sdf files in the database folder and preselects the one that
-        /// frmMain.sDatabaseFile ends with. GetFiles throws if the folder is missing.
+        /// frmMain.sDatabaseFile ends with. A missing folder lists no files.
         /// </summary>
         public frmOptions()
         {
@@ -248,14 +248,14 @@ namespace PocketDB
             int nIdx=0;
             int nJdx=0;
             System.IO.DirectoryInfo myDir = new System.IO.DirectoryInfo(frmMain.sDatabaseFolder);
-            System.IO.FileInfo[] myFi = myDir.GetFiles("*.sdf");
+            System.IO.FileInfo[] myFi = myDir.Exists ? myDir.GetFiles("*.sdf") : new System.IO.FileInfo[0];
             this.cboDBFile.Items.Clear();
             foreach (System.IO.FileInfo fi in myFi) 
             {
                 this.cboDBFile.Items.Add(fi.Name);
-                // With no match the first file is preselected. With several matches the last one
-                // wins, since "\db\data.sdf" ends with both "data.sdf" and "a.sdf".
-                if(frmMain.sDatabaseFile.EndsWith(fi.Name))
+                // With no match the first file is preselected. The name must follow a "\", so that
+                // "\db\data.sdf" does not match "a.sdf".
+                if(frmMain.sDatabaseFile.EndsWith("\\"+fi.Name))
                 {
                     nJdx=nIdx;
                 }
@@ -326,14 +326,14 @@ namespace PocketDB
         }
 
         /// <summary>
-        /// Existence is checked with the combo text, but the stored path uses the selected item.
+        /// Existence is checked and the path stored with the combo text, which may be typed.
         /// bReStart tells the caller that a new database was chosen.
         /// </summary>
         private void btnOpenDB_Click(object sender, System.EventArgs e)
         {
             if(File.Exists(frmMain.sDatabaseFolder+"\\"+this.cboDBFile.Text))
             {
-                frmMain.sDatabaseFile = frmMain.sDatabaseFolder+"\\"+this.cboDBFile.Items[this.cboDBFile.SelectedIndex].ToString();
+                frmMain.sDatabaseFile = frmMain.sDatabaseFolder+"\\"+this.cboDBFile.Text;
                 bReStart=true;
                 this.Close();
             }

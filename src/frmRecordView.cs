@@ -387,6 +387,8 @@ namespace PocketDB
 							{
 								sFieldValue = TextBoxes[nTbCnt].Text;
 							}
+							if(sFieldValue == "" || sFieldValue == "''")
+								sFieldValue = "null";
 							nTbCnt++;
 							break;
 					}

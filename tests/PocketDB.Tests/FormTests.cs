@@ -71,7 +71,7 @@ namespace PocketDB.Tests
 		}
 
 		[Fact]
-		public void PlainInsertLeavesOutTheKeyAndLinkedInsertWritesKeyNumbersAndChosenEntry()
+		public void PlainInsertLeavesOutTheKeyAndLinkedInsertWritesKeyNumbersNullsAndChosenEntry()
 		{
 			frmMain.nOpMode = 1;
 			frmRecordView frm = ShowRecord("Id|int,Name|nvarchar,Qty|int", new object[] { 1, "a", 2 }, "Id", null);
@@ -81,13 +81,14 @@ namespace PocketDB.Tests
 			Assert.Equal("INSERT [T] ([Name],[Qty]) VALUES ('Bob',5)", frmRecordView.sINSERT);
 
 			frmMain.nOpMode = 2;
-			frm = ShowRecord("Id|int,Qty|int,CustId|int", new object[] { 1, 2, 1 }, "Id", null, hshCustLink);
+			frm = ShowRecord("Id|int,Qty|int,Spare|int,CustId|int", new object[] { 1, 2, 3, 1 }, "Id", null, hshCustLink);
 			Assert.Equal(0, frmRecordView.ComboBoxes[0].SelectedIndex);
 			frmRecordView.TextBoxes[0].Text = "9";
 			frmRecordView.TextBoxes[1].Text = "5";
+			frmRecordView.TextBoxes[2].Text = "";
 			frmRecordView.ComboBoxes[0].SelectedIndex = 1;
 			Click(frm, "Update");
-			Assert.Equal("INSERT [T] ([Id],[Qty],[CustId]) VALUES (9,5,2)", frmRecordView.sINSERT);
+			Assert.Equal("INSERT [T] ([Id],[Qty],[Spare],[CustId]) VALUES (9,5,null,2)", frmRecordView.sINSERT);
 			frmMain.nOpMode = 1;
 		}
 
@@ -138,6 +139,9 @@ namespace PocketDB.Tests
 			frmMain.sDatabaseFile = sFolder + "\\a.sdf";
 			frmMain.nRowsPerPage = 12;
 			frmMain.bAutoRunLastQuery = frmMain.bAutoLastRec = false;
+			frmMain.sDatabaseFolder = Path.Combine(sFolder, "missing");
+			Assert.Empty(Find<ComboBox>(new frmOptions(), "cboDBFile").Items);
+			frmMain.sDatabaseFolder = sFolder;
 			frmOptions.bReStart = false;
 			frmOptions frm = new frmOptions();
 			frm.Show();
