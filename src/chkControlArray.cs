@@ -47,7 +47,7 @@ namespace PocketDB
 		{			
 			if(this.Count > 0)
 			{
-				HostForm.Controls.Remove(((CheckBox)this[this.Count-1]));
+				HostForm.Controls.Remove(this[this.Count-1]);
 				List.RemoveAt(this.Count-1);
 			}
 		} 

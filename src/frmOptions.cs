@@ -271,8 +271,8 @@ namespace PocketDB
             // Setting SelectedIndex on an empty list would throw.
             if(this.cboDBFile.Items.Count>0)
                 this.cboDBFile.SelectedIndex=nJdx;
-            this.txtQryFilesLocation.Text = frmMain.sQryFilesLocation.ToString();
-            this.txtDBFolder.Text = frmMain.sDatabaseFolder.ToString();
+            this.txtQryFilesLocation.Text = frmMain.sQryFilesLocation;
+            this.txtDBFolder.Text = frmMain.sDatabaseFolder;
             // nTabIdx is static, so the tab last set through OptionTabIndex opens every time, or
             // tab 0 if it was never set.
             tabControl1.SelectedIndex=nTabIdx;

@@ -225,7 +225,7 @@ namespace PocketDB
 
 			for(short j=0; j<cboItems.GetLength(0); j++)
 			{
-				listBoxItem = cboItems[j][0].ToString();
+				listBoxItem = cboItems[j][0];
 				i = listBoxItem.IndexOf("->");
 				sFieldName = listBoxItem.Substring(0, i); 
 
@@ -246,8 +246,7 @@ namespace PocketDB
 							TextBoxes[nTbCnt].Tag.ToString().IndexOf("ntext") != -1 ||
 							TextBoxes[nTbCnt].Tag.ToString().IndexOf("text") != -1)
 						{
-							sFldVal = TextBoxes[nTbCnt].Text;
-							sFieldValue = "'" + sFldVal.Replace("'", "''") + "'";
+							sFieldValue = "'" + TextBoxes[nTbCnt].Text.Replace("'", "''") + "'";
 						}
 						else
 						{
@@ -292,22 +291,20 @@ namespace PocketDB
 		/// </summary>
 		private void Execute_InsertNewRecord()
 		{
-			string listBoxItem = null, sFieldName = null, sFieldValue = null, sFields = null, sValuesl=null, sFldVal=null;
-			int i = 0, nType = 0;
+			string listBoxItem = null, sFieldName = null, sFieldValue = null, sFields = null, sValuesl=null;
+			int i = 0;
 			nTbCnt = 0; nChkCnt = 0;
 			
 			for(short j=0; j<cboItems.GetLength(0); j++)
 			{
-				listBoxItem = cboItems[j][0].ToString();
+				listBoxItem = cboItems[j][0];
 				i = listBoxItem.IndexOf("->");
-				nType = listBoxItem.IndexOf("|");
 				sFieldName = listBoxItem.Substring(0, i); 
 
 				switch(arlCheckBoxIndices[j].ToString())
 				{
 					case "CheckBox":
-						Int16 n = Convert.ToInt16(CheckBoxes[nChkCnt].Checked);
-						sFieldValue = n.ToString();
+						sFieldValue = Convert.ToInt16(CheckBoxes[nChkCnt].Checked).ToString();
 						nChkCnt++;
 						break;
 					case "TextBox":
@@ -318,8 +315,7 @@ namespace PocketDB
 							TextBoxes[nTbCnt].Tag.ToString().IndexOf("ntext") != -1 ||
 							TextBoxes[nTbCnt].Tag.ToString().IndexOf("text") != -1)
 						{
-							sFldVal = TextBoxes[nTbCnt].Text;
-							sFieldValue = "'" + sFldVal.Replace("'", "''") + "'";
+							sFieldValue = "'" + TextBoxes[nTbCnt].Text.Replace("'", "''") + "'";
 						}
 						else
 						{
@@ -356,7 +352,7 @@ namespace PocketDB
 			
 			for(short j=0; j<cboItems.GetLength(0); j++)
 			{
-				listBoxItem = cboItems[j][0].ToString();
+				listBoxItem = cboItems[j][0];
 				
 				i = listBoxItem.IndexOf("->");
 				n = listBoxItem.IndexOf("|");
@@ -368,8 +364,7 @@ namespace PocketDB
 					switch(arlCheckBoxIndices[j].ToString())
 					{
 						case "CheckBox":
-							Int16 nchkBx = Convert.ToInt16(CheckBoxes[nChkCnt].Checked);
-							sFieldValue = nchkBx.ToString();
+							sFieldValue = Convert.ToInt16(CheckBoxes[nChkCnt].Checked).ToString();
 							nChkCnt++;
 							break;
 						case "TextBox":
@@ -380,8 +375,7 @@ namespace PocketDB
 								TextBoxes[nTbCnt].Tag.ToString().IndexOf("ntext") != -1 ||
 								TextBoxes[nTbCnt].Tag.ToString().IndexOf("text") != -1)
 							{
-								sFldVal = TextBoxes[nTbCnt].Text;
-								sFieldValue = "'" + sFldVal.Replace("'", "''") + "'";
+								sFieldValue = "'" + TextBoxes[nTbCnt].Text.Replace("'", "''") + "'";
 							}
 							else
 							{

@@ -68,24 +68,19 @@ namespace PocketDB
         /// </summary>
         public void PopulateTreeView(SortedList sltTablesFields)
         {
-            short nIdx=0;
             foreach (DictionaryEntry de in sltTablesFields)
             {
                 string sTable = (string)de.Key;
                 string sFields = (string)de.Value;
-                string sSep = ",";
-                char[] cSep = sSep.ToCharArray();
-                string[] sFls= null;
-                sFls = sFields.Split(cSep);
+                string[] sFls = sFields.Split(',');
                 short nMax = Convert.ToInt16(sFls.GetLength(0));
                 TreeNode tnSchemaTable=trvSchema.Nodes.Add(sTable);
                 short nIdy;
                 for(nIdy=0; nIdy<nMax; nIdy++)
                 {
-                    string sTemp=sFls[nIdy].ToString();
+                    string sTemp=sFls[nIdy];
                     tnSchemaTable.Nodes.Add(sTemp.Substring(0,sTemp.IndexOf("|")));
                 }
-                nIdx++;
             }
         }
 
