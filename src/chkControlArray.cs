@@ -25,7 +25,7 @@ namespace PocketDB
 			}
 		}
 	 
-		public CheckBox AddNewCheckBox (int nLeft, int nTop, bool sState)
+		public CheckBox AddNewCheckBox (int nLeft, int nTop, bool bState)
 		{
 			System.Windows.Forms.CheckBox objNewCheckBox = new System.Windows.Forms.CheckBox();
 			this.List.Add(objNewCheckBox);
@@ -35,7 +35,7 @@ namespace PocketDB
 			// Starts as the 1-based count after the add. PopulateFields replaces it with a
 			// type-and-index tag.
 			objNewCheckBox.Tag = this.Count;
-			objNewCheckBox.Checked = sState;
+			objNewCheckBox.Checked = bState;
 			return (objNewCheckBox);
 		}
 

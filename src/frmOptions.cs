@@ -25,7 +25,7 @@ namespace PocketDB
         private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.TabPage SQL1;
         private System.Windows.Forms.TextBox txtSQL;
-        private System.Windows.Forms.Label lblDatabaseLocation;
+        private System.Windows.Forms.Label lblDatabaseName;
         private System.Windows.Forms.OpenFileDialog openFileDialog1;
         private System.Windows.Forms.CheckBox chkAutoDate;
         private System.Windows.Forms.Label lblQueryFilesLocation;
@@ -73,7 +73,7 @@ namespace PocketDB
             this.btnChangeDB = new System.Windows.Forms.Button();
             this.lblQueryFilesLocation = new System.Windows.Forms.Label();
             this.txtQryFilesLocation = new System.Windows.Forms.TextBox();
-            this.lblDatabaseLocation = new System.Windows.Forms.Label();
+            this.lblDatabaseName = new System.Windows.Forms.Label();
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.SQL1 = new System.Windows.Forms.TabPage();
             this.txtSQL = new System.Windows.Forms.TextBox();
@@ -141,7 +141,7 @@ namespace PocketDB
             this.Data.Controls.Add(this.btnChangeDB);
             this.Data.Controls.Add(this.lblQueryFilesLocation);
             this.Data.Controls.Add(this.txtQryFilesLocation);
-            this.Data.Controls.Add(this.lblDatabaseLocation);
+            this.Data.Controls.Add(this.lblDatabaseName);
             this.Data.Location = new System.Drawing.Point(0, 0);
             this.Data.Name = "Data";
             this.Data.Size = new System.Drawing.Size(240, 165);
@@ -185,11 +185,11 @@ namespace PocketDB
             this.txtQryFilesLocation.TabIndex = 26;
             this.txtQryFilesLocation.TextChanged += new System.EventHandler(this.txtQryFilesLocation_TextChanged);
 
-            this.lblDatabaseLocation.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
-            this.lblDatabaseLocation.Location = new System.Drawing.Point(7, 46);
-            this.lblDatabaseLocation.Name = "lblDatabaseLocation";
-            this.lblDatabaseLocation.Size = new System.Drawing.Size(226, 17);
-            this.lblDatabaseLocation.Text = "Database Name:";
+            this.lblDatabaseName.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
+            this.lblDatabaseName.Location = new System.Drawing.Point(7, 46);
+            this.lblDatabaseName.Name = "lblDatabaseName";
+            this.lblDatabaseName.Size = new System.Drawing.Size(226, 17);
+            this.lblDatabaseName.Text = "Database Name:";
 
             this.tabControl1.Controls.Add(this.Data);
             this.tabControl1.Controls.Add(this.Grid);

@@ -40,7 +40,7 @@ namespace PocketDB
 		/// with a separate counter per kind, so its order must match the order the controls were
 		/// added.
 		/// </summary>
-		static System.Collections.ArrayList arlCheckBoxIndices = new ArrayList();
+		static System.Collections.ArrayList arlControlTypes = new ArrayList();
 
 		#region Windows Form Designer generated code
 		protected override void Dispose( bool disposing )
@@ -141,7 +141,7 @@ namespace PocketDB
 			nTbCnt = 0;
 			nCbCnt = 0;
 			nChkCnt = 0;
-			arlCheckBoxIndices.Clear();
+			arlControlTypes.Clear();
 			for(short i=0; i<nFldCtrl; i++)
 			{
 				string sFieldName = ds.Tables[frmMain.sTableName].Columns[i].ColumnName;
@@ -177,13 +177,13 @@ namespace PocketDB
 						// Tag is "type-index", for example "bit-2". The save methods search the
 						// type part.
 						CheckBoxes[nChkCnt].Tag = hshFldsType[sFieldName].ToString() + "-" + nChkCnt.ToString();
-						arlCheckBoxIndices.Add("CheckBox"); nChkCnt++;
+						arlControlTypes.Add("CheckBox"); nChkCnt++;
 					}
 					else
 					{
 						TextBoxes.AddNewTextBox(sFieldValue, nLeft2, nTop, 136);
 						TextBoxes[nTbCnt].Tag = hshFldsType[sFieldName].ToString() + "-" + nTbCnt.ToString();
-						arlCheckBoxIndices.Add("TextBox"); nTbCnt++;
+						arlControlTypes.Add("TextBox"); nTbCnt++;
 					}
 
 				}
@@ -204,7 +204,7 @@ namespace PocketDB
 					}
 					ComboBoxes.AddNewComboBox(nLeft2, nTop, s, sFieldValue, 136);
 					ComboBoxes[nCbCnt].Tag = hshFldsType[sLable].ToString();
-					arlCheckBoxIndices.Add("ComboBox"); nCbCnt++;
+					arlControlTypes.Add("ComboBox"); nCbCnt++;
 				}
 				
 				// Rows start at 5 and step 22, so the fourth field sits at 71.
@@ -229,7 +229,7 @@ namespace PocketDB
 				i = listBoxItem.IndexOf("->");
 				sFieldName = listBoxItem.Substring(0, i); 
 
-				switch(arlCheckBoxIndices[j].ToString())
+				switch(arlControlTypes[j].ToString())
 				{
 					case "CheckBox":
 						// A check box is written as 1 or 0.
@@ -291,7 +291,7 @@ namespace PocketDB
 		/// </summary>
 		private void Execute_InsertNewRecord()
 		{
-			string listBoxItem = null, sFieldName = null, sFieldValue = null, sFields = null, sValuesl=null;
+			string listBoxItem = null, sFieldName = null, sFieldValue = null, sFields = null, sValues=null;
 			int i = 0;
 			nTbCnt = 0; nChkCnt = 0;
 			
@@ -301,7 +301,7 @@ namespace PocketDB
 				i = listBoxItem.IndexOf("->");
 				sFieldName = listBoxItem.Substring(0, i); 
 
-				switch(arlCheckBoxIndices[j].ToString())
+				switch(arlControlTypes[j].ToString())
 				{
 					case "CheckBox":
 						sFieldValue = Convert.ToInt16(CheckBoxes[nChkCnt].Checked).ToString();
@@ -330,14 +330,14 @@ namespace PocketDB
 				if(sFieldName != sPK)
 				{
 					sFields +=		 "[" + sFieldName + "],";
-					sValuesl+= sFieldValue + ",";
+					sValues+= sFieldValue + ",";
 				}
 			}
 			// Drops the trailing comma from both lists.
 			sFields = sFields.Substring(0, sFields.Length-1);
-			sValuesl= sValuesl.Substring(0, sValuesl.Length-1);
+			sValues= sValues.Substring(0, sValues.Length-1);
 						
-			sINSERT = "INSERT [" + frmMain.sTableName + "] (" + sFields + ") VALUES (" + sValuesl + ")";
+			sINSERT = "INSERT [" + frmMain.sTableName + "] (" + sFields + ") VALUES (" + sValues + ")";
 		}
 
 		/// <summary>
@@ -346,7 +346,7 @@ namespace PocketDB
 		/// </summary>
 		private void Execute_InsertNewLinkRecord()
 		{
-			string listBoxItem = null, sFieldName = null, sFieldValue = null, sFields = null, sValuesl=null, sFldVal=null;
+			string listBoxItem = null, sFieldName = null, sFieldValue = null, sFields = null, sValues=null, sFldVal=null;
 			int i = 0, n = 0;
 			nTbCnt = 0; nCbCnt = 0; nChkCnt = 0;
 			
@@ -361,7 +361,7 @@ namespace PocketDB
 				// No "|" means the value comes from a check box or text box.
 				if(n == -1)
 				{
-					switch(arlCheckBoxIndices[j].ToString())
+					switch(arlControlTypes[j].ToString())
 					{
 						case "CheckBox":
 							sFieldValue = Convert.ToInt16(CheckBoxes[nChkCnt].Checked).ToString();
@@ -406,12 +406,12 @@ namespace PocketDB
 					nCbCnt++;
 				}
 				sFields +=	 "[" + sFieldName + "],";
-				sValuesl+= sFieldValue + ",";				
+				sValues+= sFieldValue + ",";				
 			}
 			sFields = sFields.Substring(0, sFields.Length-1);
-			sValuesl= sValuesl.Substring(0, sValuesl.Length-1);
+			sValues= sValues.Substring(0, sValues.Length-1);
 						
-			sINSERT = "INSERT [" + frmMain.sTableName + "] (" + sFields + ") VALUES (" + sValuesl + ")";
+			sINSERT = "INSERT [" + frmMain.sTableName + "] (" + sFields + ") VALUES (" + sValues + ")";
 		}
 		
 		/// <summary>
