@@ -63,7 +63,7 @@ namespace PocketDB
 		{			
 			if(this.Count > 0)
 			{
-				HostForm.Controls.Remove(((ComboBox)this[this.Count-1]));
+				HostForm.Controls.Remove(this[this.Count-1]);
 				List.RemoveAt(this.Count-1);
 			}
 		} 
